@@ -52,7 +52,9 @@ public class Tests
 		Assert.Equal (new[] { "FunMap1" }, db.Levels);
 		Assert.Equal (new[] { "golf", "subaru" }, db.Busses);
 		Assert.Empty (db.FreeMaps);
-		Assert.All (GameConfigs.Busses, b => Assert.True (db.IsBusMaterialInInventory (Array.IndexOf (GameConfigs.Busses, b), false, 0)));
+		for (int i = 0; i < GameConfigs.Busses.Length; i++) {
+			Assert.True (db.IsBusMaterialInInventory (i, false, 0));
+		}
 		db.Gold = 7;
 		db.Save ();
 		PlayerPrefs.Path = file;
