@@ -264,10 +264,10 @@ public class Database
 			return false;
 		}
 		int n = Busses.Length;
-		string[] array2 = new string[n + 1];
-		Busses.CopyTo (array2, 0);
-		array2 [n] = name;
-		Busses = array2;
+		string[] newBusses = new string[n + 1];
+		Busses.CopyTo (newBusses, 0);
+		newBusses [n] = name;
+		Busses = newBusses;
 		return true;
 	}
 
@@ -332,10 +332,10 @@ public class Database
 			return false;
 		Gold -= GameConfigs.FreeMapPrices [GameConfigs.GetFreeMapID (name)];
 		int n = FreeMaps.Length;
-		string[] array2 = new string[n + 1];
-		FreeMaps.CopyTo (array2, 0);
-		array2 [n] = name;
-		FreeMaps = array2;
+		string[] newFreeMaps = new string[n + 1];
+		FreeMaps.CopyTo (newFreeMaps, 0);
+		newFreeMaps [n] = name;
+		FreeMaps = newFreeMaps;
 		return true;
 	}
 
@@ -345,10 +345,10 @@ public class Database
 			return false;
 		}
 		int n = Levels.Length;
-		string[] array2 = new string[n + 1];
-		Levels.CopyTo (array2, 0);
-		array2 [n] = name;
-		Levels = array2;
+		string[] newLevels = new string[n + 1];
+		Levels.CopyTo (newLevels, 0);
+		newLevels [n] = name;
+		Levels = newLevels;
 		return true;
 	}
 
