@@ -17,9 +17,9 @@ public class LevelSelector : MonoBehaviour
 
                 string[] Scenes = item.gameObject.name.Split(',');
                 item.gameObject.SetActive(false);
-                foreach (var item2 in Scenes)
+                foreach (var scene in Scenes)
                 {
-                    if (item2 == level)
+                    if (scene == level)
                     {
                         item.gameObject.SetActive(true);
                     }
